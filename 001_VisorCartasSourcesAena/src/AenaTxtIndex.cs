@@ -1,0 +1,111 @@
+using System;
+using VisorCartas.Charts;
+using System.IO;
+using log4net;
+
+namespace VisorCartas.Sources.Aena
+{
+    public class AenaTxtIndex : ChartsIndex
+    {
+        Chart rootChart;
+
+        /// <summary>
+        /// Carga el índice plano de una fuente de sólo texto plano
+        /// </summary>
+        /// <param name="sr"></param>
+        public override void loadFile(StreamReader sr)
+        {
+            string line = null;
+            int lineNumber = 1;
+            string category = "";
+            string zone = "";
+            // This starts as a detached node. Zones or charts that appear before any category
+            // header attach to it and never reach rootChart.
+            Chart currentCategoryChart = new Chart();
+            rootChart = new Chart("");
+            rootChart.Name = "Aena";
+
+            // Salta la primera línea
+            sr.ReadLine();
+
+            try
+            {
+                // lineNumber starts at 1 for the skipped header, so reported numbers match 1-based
+                // file lines.
+                while ((line = sr.ReadLine()) != null)
+                {
+                    lineNumber++;
+                    if (line.StartsWith(";"))
+                    {
+                        if (line.IndexOf("/") > -1)
+                        {
+                            // Headers assume a two-character prefix such as "; ". For ";
+                            // ENR/Norte", category is "ENR" and zone is "Norte". Any later slashes
+                            // stay in the zone and become "-".
+                            category = line.Substring(2, line.IndexOf("/") - 2);
+                            zone = line.Substring(line.IndexOf("/") + 1, line.Length - line.IndexOf("/") - 1);
+                            zone = zone.Replace("\t", "");
+                            // Las barras separan directorios en windows
+                            zone = zone.Replace("/", "-");
+
+                            Chart zoneChart = new Chart();
+                            zoneChart.Path = category + "\\" + zone;
+
+                            // If the previous header was a zone under this same category, climb
+                            // back so the new zone becomes its sibling instead of nesting inside
+                            // it.
+                            if (currentCategoryChart.Parent != null && currentCategoryChart.Parent.Name.Equals(category))
+                            {
+                                currentCategoryChart = currentCategoryChart.Parent;
+                            }
+                            currentCategoryChart.addChart(zoneChart);
+
+                            currentCategoryChart = zoneChart;
+                        }
+                        else
+                        {
+                            category = line.Substring(2, line.Length - 2);
+                            currentCategoryChart = new Chart();
+                            currentCategoryChart.Path = category;
+                            rootChart.addChart(currentCategoryChart);
+                        }
+
+                    }
+                    else
+                    {
+                        if (line.IndexOf("\t") < 0)
+                        {
+                            throw new Exception("No se ha encontrado el tabulador");
+                        }
+                        // For "url\tLEMD/ADC", the url is the text before the first tab and the
+                        // file becomes "LEMD-ADC".
+                        string url = line.Substring(0, line.IndexOf("\t"));
+                        if (line.Length - line.IndexOf("\t") - 1 < 0)
+                        {
+                            throw new Exception("No tiene el formato esperado");
+                        }
+                        string file = line.Substring(line.IndexOf("\t") + 1, line.Length - line.IndexOf("\t") - 1);
+                        file = file.Replace("\t", "");
+                        // Las barras separan directorios en windows
+                        file = file.Replace("/", "-");
+                        Chart chart = new Chart();
+                        chart.Path = category + "\\" + zone;
+                        chart.File = file;
+                        chart.Url = url;
+                        currentCategoryChart.addChart(chart);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                // Any parse error, including a header line shorter than its prefix, is rethrown
+                // with the line number and text. The original stack is lost.
+                string exceptionName = ex.Message;
+                string lineString = (line == null ? "" : line);
+                throw new Exception("Línea " + lineNumber + " :" + lineString + ". Excepción: " + exceptionName);
+            }
+        }
+
+
+    }
+}

@@ -1,0 +1,13 @@
+using log4net;
+using System.Windows.Forms;
+
+namespace Updates
+{
+    /// <summary>
+    /// Currently only has a public empty constructor.
+    /// </summary>
+    public class SourceUpdatesManager
+    {
+        public SourceUpdatesManager() { }
+    }
+}
