@@ -114,8 +114,8 @@ namespace VisorCartas
         public void loadChartsSources(License.LicenseManager licenseManager)
         {
             SourcesLoader loader = new SourcesLoader(licenseManager);
-            // If ChartsPath is null, this becomes a rooted "\sources" path.
-            loader.SourcesPath = this.ChartsPath + @"\sources";
+            // If ChartsPath is null, this becomes a rooted "sources" path.
+            loader.SourcesPath = this.ChartsPath + System.IO.Path.DirectorySeparatorChar + "sources";
             this.sources = loader.LoadSources();
 
             foreach (IChartsSource source in this.sources)

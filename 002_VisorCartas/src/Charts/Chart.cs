@@ -71,14 +71,14 @@ namespace VisorCartas.Charts
                 String path = "";
                 for (Chart parent = Parent; parent != null; parent = parent.Parent)
                 {
-                    path = parent.Name + "\\" + path;
+                    path = parent.Name + System.IO.Path.DirectorySeparatorChar + path;
                 }
                 if (Pack != null)
                 {
-                    path = Pack.Path + "\\" + path;
+                    path = Pack.Path + System.IO.Path.DirectorySeparatorChar + path;
                     if (Pack.Path.StartsWith(".") && Pack.Source.SourcePath != null)
                     {
-                        path = Pack.Source.SourcePath + "\\" + path;
+                        path = Pack.Source.SourcePath + System.IO.Path.DirectorySeparatorChar + path;
                     }
                 }
                 return path;

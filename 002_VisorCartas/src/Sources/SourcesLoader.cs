@@ -76,9 +76,9 @@ namespace VisorCartas.Sources
                         {
                             log.Info("Cargando fuente " + item + "->" + objType.FullName);
                             source = (IChartsSource)Activator.CreateInstance(objType);
-                            if (item.LastIndexOf('\\') > -1)
+                            if (item.LastIndexOf(Path.DirectorySeparatorChar) > -1)
                             {
-                                source.SourcePath = item.Substring(0, item.LastIndexOf('\\'));
+                                source.SourcePath = item.Substring(0, item.LastIndexOf(Path.DirectorySeparatorChar));
                             }
                             source.LicenseManager = licenseManager;
                             source.loadSourceConfig();
