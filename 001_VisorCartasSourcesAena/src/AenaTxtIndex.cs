@@ -48,7 +48,7 @@ namespace VisorCartas.Sources.Aena
                             // Las barras separan directorios en windows
                             zone = zone.Replace("/", "-");
 
-                            Chart zoneChart = new Chart();
+                            Chart zoneChart = new Chart(zone);
                             zoneChart.Path = category + "\\" + zone;
 
                             // If the previous header was a zone under this same category, climb
@@ -65,7 +65,7 @@ namespace VisorCartas.Sources.Aena
                         else
                         {
                             category = line.Substring(2, line.Length - 2);
-                            currentCategoryChart = new Chart();
+                            currentCategoryChart = new Chart(category);
                             currentCategoryChart.Path = category;
                             rootChart.addChart(currentCategoryChart);
                         }
@@ -88,7 +88,7 @@ namespace VisorCartas.Sources.Aena
                         file = file.Replace("\t", "");
                         // Las barras separan directorios en windows
                         file = file.Replace("/", "-");
-                        Chart chart = new Chart();
+                        Chart chart = new Chart(file);
                         chart.Path = category + "\\" + zone;
                         chart.File = file;
                         chart.Url = url;
@@ -104,6 +104,10 @@ namespace VisorCartas.Sources.Aena
                 string lineString = (line == null ? "" : line);
                 throw new Exception("Línea " + lineNumber + " :" + lineString + ". Excepción: " + exceptionName);
             }
+            // El árbol leído se entrega al índice como un paquete con las cartas de rootChart.
+            ChartsPack pack = new ChartsPack(rootChart.Name, "", ChartsPack.PackType.Routes);
+            pack.Charts.AddRange(rootChart.getCharts() ?? new System.Collections.Generic.List<Chart>());
+            ChartPacks.Add(pack);
         }
 
 

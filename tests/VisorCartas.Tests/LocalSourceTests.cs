@@ -19,7 +19,7 @@ namespace VisorCartas.Tests
         private static TestLayout layOut()
         {
             TestLayout layout = new TestLayout();
-            layout.Source("Local", "VisorCartasSourcesLocal.dll", "source.xml");
+            layout.Source("Local");
             layout.File("", "aero", "LEMD - Madrid", "10.pdf");
             layout.File("", "aero", "LEMD - Madrid", "2.pdf");
             layout.File("", "aero", "LEMD - Madrid", "Salidas", "SID 1.pdf");

@@ -34,14 +34,15 @@ namespace VisorCartas.Tests
         }
 
         /// <summary>
-        /// Copia a cartas/sources/NAME el plug-in compilado y sus datos tal como salen de la compilación.
+        /// Copia a cartas/sources/NAME el plug-in y sus datos tal como los deja la compilación en run/.
         /// </summary>
-        public string Source(string name, params string[] files)
+        public string Source(string name)
         {
             string dir = Dir("cartas", "sources", name);
-            foreach (string file in files)
+            string built = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "run", "cartas", "sources", name);
+            foreach (string file in Directory.GetFiles(built))
             {
-                System.IO.File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file), Path.Combine(dir, file));
+                System.IO.File.Copy(file, Path.Combine(dir, Path.GetFileName(file)));
             }
             return dir;
         }

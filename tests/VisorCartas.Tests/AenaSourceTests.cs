@@ -1,0 +1,79 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using VisorCartas.Charts;
+using VisorCartas.Sources;
+using VisorCartas.Sources.Aena;
+using Xunit;
+
+namespace VisorCartas.Tests
+{
+    public class AenaSourceTests
+    {
+        private static ChartsSource load(TestLayout layout, int licenseId)
+        {
+            ChartsManager manager = new ChartsManager();
+            manager.ChartsPath = Path.Combine(layout.Root, "cartas");
+            manager.loadChartsSources(TestLayout.Licensed(licenseId));
+            return (ChartsSource)manager.Sources.Single();
+        }
+
+        private static TestLayout layOut()
+        {
+            TestLayout layout = new TestLayout();
+            layout.Source("Aena");
+            layout.File("<package key='Aena' version='1.0.0' description='d'></package>", "cartas", "sources", "Aena", "updateAena.xml");
+            return layout;
+        }
+
+        [Fact]
+        public void AenaSourceLoadsItsEncryptedIndexWithTheLicenceKey()
+        {
+            using (TestLayout layout = layOut())
+            {
+                Assert.Empty(load(layout, 5).Index.ChartPacks);
+
+                TestSource writer = new TestSource();
+                writer.Index = new XmlIndex();
+                writer.Index.Source = writer;
+                writer.Index.ChartPacks.Add(new ChartsPack("AD", "./AD", ChartsPack.PackType.Airports));
+                writer.Index.writeToZipEncryptedFile(Path.Combine(layout.Root, "cartas", "sources", "Aena", "indexAena.dat"), TestLayout.Licensed(5).generateEncryptionKey());
+
+                ChartsSource source = load(layout, 5);
+                Assert.Equal("Aena", source.Name);
+                Assert.True(source.Downloadable);
+                Assert.Equal("AD", source.Index.ChartPacks.Single().Name);
+                Exception e = Assert.ThrowsAny<Exception>(() => load(layout, 6));
+                Assert.Contains("corrupto", e.Message);
+            }
+        }
+
+        private static AenaTxtIndex readTxt(string text)
+        {
+            AenaTxtIndex index = new AenaTxtIndex();
+            index.loadFile(new StreamReader(new MemoryStream(Encoding.UTF8.GetBytes(text))));
+            return index;
+        }
+
+        [Fact]
+        public void AenaTxtIndexHandsOnItsTree()
+        {
+            AenaTxtIndex index = readTxt("cabecera\n; AD\n; AD/LEMD Madrid\nhttp://a/1.pdf\tLEMD/ADC\nhttp://a/2.pdf\tLEMD PDC\n; AD/LEBL\nhttp://a/3.pdf\tLEBL ADC\n");
+
+            Chart category = index.ChartPacks.Single().Charts.Single();
+            Assert.Equal("AD", category.Name);
+            Assert.Equal(new[] { "LEMD Madrid", "LEBL" }, category.getCharts().Select(z => z.Name));
+            Chart chart = category.getCharts()[0].getCharts()[0];
+            Assert.Equal("LEMD-ADC", chart.File);
+            Assert.Equal("http://a/1.pdf", chart.Url);
+        }
+
+        [Fact]
+        public void AenaTxtIndexNamesTheLineWithoutATab()
+        {
+            Exception e = Assert.ThrowsAny<Exception>(() => readTxt("cabecera\n; AD\nsin tabulador\n"));
+            Assert.StartsWith("Línea 3 :sin tabulador.", e.Message);
+        }
+    }
+}
