@@ -77,6 +77,18 @@ namespace VisorCartas.Sources.Aena
             }
         }
 
+        /// <summary>
+        /// El índice se guarda comprimido y cifrado con la clave de la licencia, como lo lee
+        /// loadSourceIndex.
+        /// </summary>
+        protected override void saveSourceIndex()
+        {
+            if (SourcePath != null && Index != null && Index.Name != null)
+            {
+                Index.writeToZipEncryptedFile(Path.Combine(SourcePath, Index.Name), LicenseManager.generateEncryptionKey());
+            }
+        }
+
         public void updateIndex()
         {
             if (updateManager == null)

@@ -181,7 +181,7 @@ namespace Updates
 			// 
 			this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-			this.ClientSize = new System.Drawing.Size(484, 271);
+			this.ClientSize = new System.Drawing.Size(484, 275);
 			this.ControlBox = false;
 			this.Controls.Add(this.labelAction);
 			this.Controls.Add(this.labelActionDetail);

@@ -195,13 +195,14 @@ namespace FileDownloaderApp
 
         /// <summary>
         /// Los eventos llegan por el contexto del hilo que llamó a Start (el de la ventana), o en
-        /// el hilo de descarga si no lo hay.
+        /// el hilo de descarga si no lo hay. La descarga espera a cada manejador, así que
+        /// CurrentFile es el del evento.
         /// </summary>
         private void post(SendOrPostCallback callback)
         {
             if (context != null)
             {
-                context.Post(callback, null);
+                context.Send(callback, null);
             }
             else
             {

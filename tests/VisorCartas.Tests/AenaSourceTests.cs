@@ -49,6 +49,26 @@ namespace VisorCartas.Tests
             }
         }
 
+        [Fact]
+        public void SavedAenaIndexStaysEncrypted()
+        {
+            using (TestLayout layout = layOut())
+            {
+                TestSource writer = new TestSource();
+                writer.Index = new XmlIndex();
+                writer.Index.Source = writer;
+                writer.Index.ChartPacks.Add(new ChartsPack("AD", "./AD", ChartsPack.PackType.Airports));
+                writer.Index.writeToZipEncryptedFile(Path.Combine(layout.Root, "cartas", "sources", "Aena", "indexAena.dat"), TestLayout.Licensed(5).generateEncryptionKey());
+                ChartsManager manager = new ChartsManager();
+                manager.ChartsPath = Path.Combine(layout.Root, "cartas");
+                manager.loadChartsSources(TestLayout.Licensed(5));
+                ((ChartsSource)manager.Sources.Single()).Index.ChartPacks.Single().Visible = false;
+                manager.saveConfiguration();
+
+                Assert.False(load(layout, 5).Index.ChartPacks.Single().Visible);
+            }
+        }
+
         private static AenaTxtIndex readTxt(string text)
         {
             AenaTxtIndex index = new AenaTxtIndex();

@@ -19,7 +19,9 @@ namespace VisorCartas.Charts
         {
             Airports = 0,
             Heliports = 1,
-            Routes = 2
+            Routes = 2,
+            PDFIndex = 3,
+            PDFDirectory = 4
         }
 
         public enum StateType
@@ -300,7 +302,7 @@ namespace VisorCartas.Charts
 
         public List<Chart> getCharts()
         {
-            List<Chart> charts = null;
+            List<Chart> charts = new List<Chart>();
             DirectoryInfo dirObj = new DirectoryInfo(FullPath);
             if (dirObj.Exists)
             {
