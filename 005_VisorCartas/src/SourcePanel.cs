@@ -7,7 +7,6 @@ using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using VisorCartas.Charts;
-using VisorCartas.Log;
 using VisorCartas.Sources;
 
 namespace VisorCartas

@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using Updates;
 using VisorCartas.License;
+using LicenseManager = VisorCartas.License.LicenseManager;
 using System.Windows.Forms;
 using log4net;
 

@@ -1,5 +1,4 @@
 using System;
-using System.ComponentModel;
 using VisorCartas.License;
 using Updates;
 using System.Windows.Forms;
