@@ -11,12 +11,29 @@ namespace VisorCartas.Tests
 {
     public class AenaSourceTests
     {
-        private static ChartsSource load(TestLayout layout, int licenseId)
+        private static ChartsManager loadManager(TestLayout layout, int licenseId)
         {
             ChartsManager manager = new ChartsManager();
             manager.ChartsPath = Path.Combine(layout.Root, "cartas");
             manager.loadChartsSources(TestLayout.Licensed(licenseId));
-            return (ChartsSource)manager.Sources.Single();
+            return manager;
+        }
+
+        private static ChartsSource load(TestLayout layout, int licenseId)
+        {
+            return (ChartsSource)loadManager(layout, licenseId).Sources.Single();
+        }
+
+        /// <summary>
+        /// Índice de Aena con un paquete AD, comprimido y cifrado con la clave de la licencia 5.
+        /// </summary>
+        private static void writeIndex(TestLayout layout)
+        {
+            TestSource writer = new TestSource();
+            writer.Index = new XmlIndex();
+            writer.Index.Source = writer;
+            writer.Index.ChartPacks.Add(new ChartsPack("AD", "./AD", ChartsPack.PackType.Airports));
+            writer.Index.writeToZipEncryptedFile(Path.Combine(layout.Root, "cartas", "sources", "Aena", "indexAena.dat"), TestLayout.Licensed(5).generateEncryptionKey());
         }
 
         private static TestLayout layOut()
@@ -34,11 +51,7 @@ namespace VisorCartas.Tests
             {
                 Assert.Empty(load(layout, 5).Index.ChartPacks);
 
-                TestSource writer = new TestSource();
-                writer.Index = new XmlIndex();
-                writer.Index.Source = writer;
-                writer.Index.ChartPacks.Add(new ChartsPack("AD", "./AD", ChartsPack.PackType.Airports));
-                writer.Index.writeToZipEncryptedFile(Path.Combine(layout.Root, "cartas", "sources", "Aena", "indexAena.dat"), TestLayout.Licensed(5).generateEncryptionKey());
+                writeIndex(layout);
 
                 ChartsSource source = load(layout, 5);
                 Assert.Equal("Aena", source.Name);
@@ -54,14 +67,8 @@ namespace VisorCartas.Tests
         {
             using (TestLayout layout = layOut())
             {
-                TestSource writer = new TestSource();
-                writer.Index = new XmlIndex();
-                writer.Index.Source = writer;
-                writer.Index.ChartPacks.Add(new ChartsPack("AD", "./AD", ChartsPack.PackType.Airports));
-                writer.Index.writeToZipEncryptedFile(Path.Combine(layout.Root, "cartas", "sources", "Aena", "indexAena.dat"), TestLayout.Licensed(5).generateEncryptionKey());
-                ChartsManager manager = new ChartsManager();
-                manager.ChartsPath = Path.Combine(layout.Root, "cartas");
-                manager.loadChartsSources(TestLayout.Licensed(5));
+                writeIndex(layout);
+                ChartsManager manager = loadManager(layout, 5);
                 ((ChartsSource)manager.Sources.Single()).Index.ChartPacks.Single().Visible = false;
                 manager.saveConfiguration();
 
