@@ -88,7 +88,12 @@ namespace Updates
         private bool isInstalled(Item item)
         {
             string file = Path.Combine(updatable.ApplicationPath, item.Path);
-            return File.Exists(file) && string.Equals(Hasher.HashFile(file, item.HashType), item.Hash ?? "", StringComparison.OrdinalIgnoreCase);
+            return File.Exists(file) && hashMatches(file, item);
+        }
+
+        private static bool hashMatches(string file, Item item)
+        {
+            return string.Equals(Hasher.HashFile(file, item.HashType), item.Hash ?? "", StringComparison.OrdinalIgnoreCase);
         }
 
         /// <summary>
@@ -145,7 +150,7 @@ namespace Updates
                 {
                     failed.Add(items[i]);
                 }
-                else if (!string.Equals(Hasher.HashFile(file, items[i].HashType), items[i].Hash ?? "", StringComparison.OrdinalIgnoreCase))
+                else if (!hashMatches(file, items[i]))
                 {
                     report(form, "El fichero descargado de '" + items[i].Key + "' no es correcto.");
                     failed.Add(items[i]);
