@@ -210,17 +210,21 @@ namespace VisorCartas
 			int index = Array.IndexOf(flightCombos, sender);
 			int selected = flightCombos[index].SelectedIndex;
 			Airport airport = (selected < 0 ? null : airports[selected]);
+			string icao = (airport == null ? "" : airport.Icao);
 			if (index == 0)
 			{
 				flight.Departure = airport;
+				flight.DepartureIcao = icao;
 			}
 			else if (index == 1)
 			{
 				flight.Destination = airport;
+				flight.DestinationIcao = icao;
 			}
 			else
 			{
 				flight.Alternate = airport;
+				flight.AlternateIcao = icao;
 			}
 			fillTree(flightTrees[index].Nodes, (airport == null ? null : airport.getCharts()), false);
 		}
