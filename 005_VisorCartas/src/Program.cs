@@ -24,6 +24,7 @@ namespace VisorCartas
             config.loadConfiguration();
             LicenseManager licenseManager = new LicenseManager();
             licenseManager.ServerUrl = Config.REST_SERVICE_URL;
+            licenseManager.CurrentDevice.Name = config.DeviceName;
             ChartsManager chartsManager = new ChartsManager();
             chartsManager.ChartsPath = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), Config.CHARTS_PATH);
 

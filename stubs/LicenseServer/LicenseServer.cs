@@ -1,8 +1,10 @@
 // Sustituto (stub) del servidor REST de licencias, que no se puede tener aquí: un programa pequeño
 // que escucha en 127.0.0.1 y responde a todas las llamadas de LicenseManager (validate,
 // createTrialLicense, addDeviceToLicense, sendLicenseActivation, changeUserEmail, getLicense) con
-// una negativa: un LicenseResponse en JSON con un resultCode negativo y un mensaje, nunca una
-// licencia. Uso: LicenseServer.exe PUERTO [CODIGO] (código por defecto -1).
+// una negativa: un LicenseResponse en JSON con un resultCode negativo y un mensaje. Con -2 (licencia
+// de otro dispositivo) y -4 (licencia sin activar) la negativa lleva la licencia a la que se refiere
+// (id 1, el correo y el producto de la petición, sin dispositivos, sin activar), nunca una válida.
+// Uso: LicenseServer.exe PUERTO [CODIGO] (código por defecto -1).
 using System;
 using System.Net;
 using System.Text;
@@ -47,7 +49,15 @@ namespace LicenseServer
                     return;
                 }
                 string json = "{\"resultCode\":" + resultCode + ",\"responseHttpCode\":200,\"message\":\"Licencia rechazada por el servidor de pruebas ("
-                    + context.Request.Url.AbsolutePath + ").\"}";
+                    + context.Request.Url.AbsolutePath + ").\"";
+                if (resultCode == -2 || resultCode == -4)
+                {
+                    int productId;
+                    int.TryParse(context.Request.QueryString["productId"], out productId);
+                    string email = (context.Request.QueryString["email"] ?? "").Replace("\\", "\\\\").Replace("\"", "\\\"");
+                    json += ",\"license\":{\"Id\":1,\"Email\":\"" + email + "\",\"ProductId\":" + productId + ",\"Devices\":[],\"Activated\":0}";
+                }
+                json += "}";
                 byte[] body = Encoding.UTF8.GetBytes(json);
                 context.Response.ContentType = "application/json";
                 context.Response.ContentLength64 = body.Length;

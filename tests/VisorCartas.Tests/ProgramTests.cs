@@ -28,6 +28,7 @@ namespace VisorCartas.Tests
                 controller.LicenseManager = new LicenseManager();
                 controller.LicenseManager.ServerUrl = "http://127.0.0.1:" + port;
                 controller.LicenseManager.Email = "piloto@correo.example";
+                controller.LicenseManager.CurrentDevice.Name = "Portátil";
                 return Assert.Throws<LicenseException>(() => controller.validateLicense());
             }
             finally
@@ -42,6 +43,10 @@ namespace VisorCartas.Tests
             LicenseException expired = validateAgainst(-1);
             Assert.Equal(-1, expired.ErrorCode);
             Assert.StartsWith("Su licencia ha caducado.", expired.Message);
+
+            LicenseException deviceRefused = validateAgainst(-2);
+            Assert.Equal(-2, deviceRefused.ErrorCode);
+            Assert.Equal("Se ha superado el número máximo de dispositivos para la licencia.", deviceRefused.Message);
 
             LicenseException trialRefused = validateAgainst(-3);
             Assert.Equal(-3, trialRefused.ErrorCode);
