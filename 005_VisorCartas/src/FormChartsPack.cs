@@ -43,7 +43,7 @@ namespace VisorCartas
 				tbPath.Text = pack.FullPath;
 				cbVisible.Checked = pack.Visible;
 				cbType.SelectedItem = pack.getStringType();
-				if (!pack.getFormatFirstPart().Equals(""))
+				if (pack.Format.Contains(FORMAT_PARTS[0]) && pack.Format.Contains(FORMAT_PARTS[1]))
 				{
 					cbFirstPart.SelectedItem = pack.getFormatFirstPart();
 					tbSeparator.Text = pack.getFormatSeparator();

@@ -112,6 +112,7 @@ namespace VisorCartas
 		private void chartsManager_Changed(object sender, EventArgs e)
 		{
 			loadLists();
+			loadDownloads();
 		}
 
 		/// <summary>
@@ -139,6 +140,11 @@ namespace VisorCartas
 					flightCombos[i].Items.Add(airport.Icao + " - " + airport.Name);
 				}
 				flightCombos[i].SelectedIndex = airports.FindIndex(airport => airport.Icao.Equals(icaos[i]));
+				if (flightCombos[i].SelectedIndex < 0)
+				{
+					// Tras Items.Clear() el índice ya es -1 y no se lanza SelectedIndexChanged.
+					flightCombo_SelectedIndexChanged(flightCombos[i], EventArgs.Empty);
+				}
 			}
 		}
 

@@ -162,6 +162,7 @@ namespace VisorCartas
 				pack.Visible = form.cbVisible.Checked;
 				pack.Type = form.getPackType();
 				pack.Format = form.getFormat();
+				pack.Source = Source;
 				Source.Index.ChartPacks.Add(pack);
 				bDeleteChartsPack.Enabled = false;
 				packsListView.Objects = Source.Index.ChartPacks;

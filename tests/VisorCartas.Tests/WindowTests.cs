@@ -56,6 +56,12 @@ namespace VisorCartas.Tests
                 Assert.Equal("Helis", form.tbName.Text);
                 Assert.False(form.cbVisible.Checked);
             }
+            using (FormChartsPack form = new FormChartsPack())
+            {
+                form.Pack = new ChartsPack("Rutas", "/tmp", ChartsPack.PackType.Routes) { Format = "Rutas/Otros" };
+                Assert.Equal("ICAO - Descripción", form.getFormat());
+                Assert.Equal("Rutas", form.tbName.Text);
+            }
         }
 
         [Fact]
