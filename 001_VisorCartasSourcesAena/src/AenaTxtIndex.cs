@@ -10,6 +10,17 @@ namespace VisorCartas.Sources.Aena
         Chart rootChart;
 
         /// <summary>
+        /// Lee el índice desde el fichero comprimido y cifrado de la fuente.
+        /// </summary>
+        public override void loadFile(Stream sr)
+        {
+            using (StreamReader reader = new StreamReader(sr, System.Text.Encoding.Default))
+            {
+                loadFile(reader);
+            }
+        }
+
+        /// <summary>
         /// Carga el índice plano de una fuente de sólo texto plano
         /// </summary>
         /// <param name="sr"></param>
@@ -24,6 +35,9 @@ namespace VisorCartas.Sources.Aena
             Chart currentCategoryChart = new Chart();
             rootChart = new Chart("");
             rootChart.Name = "Aena";
+            // El árbol leído se entrega al índice como un paquete de la carpeta de la fuente.
+            ChartsPack pack = new ChartsPack(rootChart.Name, ".", ChartsPack.PackType.Routes);
+            pack.Source = Source;
 
             // Salta la primera línea
             sr.ReadLine();
@@ -49,6 +63,7 @@ namespace VisorCartas.Sources.Aena
                             zone = zone.Replace("/", "-");
 
                             Chart zoneChart = new Chart(zone);
+                            zoneChart.Pack = pack;
                             zoneChart.Path = category + "\\" + zone;
 
                             // If the previous header was a zone under this same category, climb
@@ -66,6 +81,7 @@ namespace VisorCartas.Sources.Aena
                         {
                             category = line.Substring(2, line.Length - 2);
                             currentCategoryChart = new Chart(category);
+                            currentCategoryChart.Pack = pack;
                             currentCategoryChart.Path = category;
                             rootChart.addChart(currentCategoryChart);
                         }
@@ -92,6 +108,7 @@ namespace VisorCartas.Sources.Aena
                         chart.Path = category + "\\" + zone;
                         chart.File = file;
                         chart.Url = url;
+                        chart.Pack = pack;
                         currentCategoryChart.addChart(chart);
                     }
                 }
@@ -104,10 +121,43 @@ namespace VisorCartas.Sources.Aena
                 string lineString = (line == null ? "" : line);
                 throw new Exception("Línea " + lineNumber + " :" + lineString + ". Excepción: " + exceptionName);
             }
-            // El árbol leído se entrega al índice como un paquete con las cartas de rootChart.
-            ChartsPack pack = new ChartsPack(rootChart.Name, "", ChartsPack.PackType.Routes);
             pack.Charts.AddRange(rootChart.getCharts() ?? new System.Collections.Generic.List<Chart>());
             ChartPacks.Add(pack);
+        }
+
+        /// <summary>
+        /// Escribe el índice en el formato de texto que lee loadFile, para que la fuente lo guarde
+        /// comprimido y cifrado.
+        /// </summary>
+        public override void writeToFile(Stream stream)
+        {
+            using (StreamWriter sw = new StreamWriter(stream, System.Text.Encoding.Default))
+            {
+                sw.WriteLine(rootChart == null ? "" : rootChart.Name);
+                foreach (ChartsPack pack in ChartPacks)
+                {
+                    foreach (Chart category in pack.Charts)
+                    {
+                        writeToFile(sw, category.Name, category);
+                    }
+                }
+            }
+        }
+
+        private void writeToFile(StreamWriter sw, string header, Chart folder)
+        {
+            sw.WriteLine("; " + header);
+            foreach (Chart chart in folder.getCharts() ?? new System.Collections.Generic.List<Chart>())
+            {
+                if (chart.getCharts() != null)
+                {
+                    writeToFile(sw, header + "/" + chart.Name, chart);
+                }
+                else
+                {
+                    sw.WriteLine(chart.Url + "\t" + chart.File);
+                }
+            }
         }
 
 

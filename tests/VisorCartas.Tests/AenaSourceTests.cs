@@ -1,8 +1,10 @@
 using System;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Text;
 using VisorCartas.Charts;
+using VisorCartas.License;
 using VisorCartas.Sources;
 using VisorCartas.Sources.Aena;
 using Xunit;
@@ -84,16 +86,39 @@ namespace VisorCartas.Tests
         }
 
         [Fact]
-        public void AenaTxtIndexHandsOnItsTree()
+        public void AenaTxtIndexLoadsFromTheEncryptedFileAndItsChartsResolveUnderTheSource()
         {
-            AenaTxtIndex index = readTxt("cabecera\n; AD\n; AD/LEMD Madrid\nhttp://a/1.pdf\tLEMD/ADC\nhttp://a/2.pdf\tLEMD PDC\n; AD/LEBL\nhttp://a/3.pdf\tLEBL ADC\n");
+            using (TestLayout layout = layOut())
+            {
+                string dir = layout.File("<source name='Aena' active='True'><index name='indexAena.dat' type='VisorCartas.Sources.Aena.AenaTxtIndex'/></source>", "cartas", "sources", "Aena", "source.xml");
+                dir = Path.GetDirectoryName(dir);
+                using (FileStream fs = new FileStream(Path.Combine(dir, "indexAena.dat"), FileMode.Create))
+                using (GZipStream gs = new GZipStream(fs, CompressionMode.Compress))
+                using (EncryptedStream es = new EncryptedStream(gs, TestLayout.Licensed(5).generateEncryptionKey()))
+                {
+                    byte[] text = Encoding.Default.GetBytes("cabecera\n; AD\n; AD/LEMD Madrid\nhttp://a/1.pdf\tLEMD/ADC\nhttp://a/2.pdf\tLEMD PDC\n; AD/LEBL\nhttp://a/3.pdf\tLEBL ADC\n");
+                    es.Write(text, 0, text.Length);
+                }
+                ChartsManager manager = loadManager(layout, 5);
 
-            Chart category = index.ChartPacks.Single().Charts.Single();
-            Assert.Equal("AD", category.Name);
-            Assert.Equal(new[] { "LEMD Madrid", "LEBL" }, category.getCharts().Select(z => z.Name));
-            Chart chart = category.getCharts()[0].getCharts()[0];
-            Assert.Equal("LEMD-ADC", chart.File);
-            Assert.Equal("http://a/1.pdf", chart.Url);
+                Chart category = ((ChartsSource)manager.Sources.Single()).Index.ChartPacks.Single().Charts.Single();
+                Assert.Equal("AD", category.Name);
+                Assert.Equal(new[] { "LEMD Madrid", "LEBL" }, category.getCharts().Select(z => z.Name));
+                Chart chart = category.getCharts()[0].getCharts()[0];
+                Assert.Equal("LEMD-ADC", chart.File);
+                Assert.Equal("http://a/1.pdf", chart.Url);
+                layout.File("pdf", "cartas", "sources", "Aena", "Aena", "AD", "LEMD Madrid", "LEMD-ADC");
+                Assert.Equal(Path.Combine(dir, "Aena", "AD", "LEMD Madrid", "LEMD-ADC"), Path.GetFullPath(Path.Combine(chart.FullPath, chart.File)));
+                Assert.Equal("Aena", manager.getRoutesCharts(true).Single().Name);
+                manager.synchronizeSources();
+                Assert.Equal(ChartStatus.Updated, chart.ChartStatus);
+
+                ((ChartsSource)manager.Sources.Single()).Index.ChartPacks.Single().Visible = false;
+                manager.saveConfiguration();
+                category = ((ChartsSource)loadManager(layout, 5).Sources.Single()).Index.ChartPacks.Single().Charts.Single();
+                Assert.Equal(new[] { "LEMD-ADC", "LEMD PDC" }, category.getCharts()[0].getCharts().Select(c => c.File));
+                Assert.Equal("http://a/3.pdf", category.getCharts()[1].getCharts().Single().Url);
+            }
         }
 
         [Fact]
