@@ -76,8 +76,10 @@ namespace VisorCartas.Tests
             {
                 layout.Dir("p", "Madrid Barajas_LEMD");
                 layout.Dir("p", "Sin");
-                ChartsPack pack = new ChartsPack("P", Path.Combine(layout.Root, "p"), ChartsPack.PackType.Airports);
+                ChartsPack pack = new ChartsPack("P", "./p", ChartsPack.PackType.Airports);
+                pack.Source = new TestSource { SourcePath = layout.Root };
                 pack.Format = "Descripción_ICAO";
+                Assert.True(pack.isValid());
 
                 Airport airport = Assert.Single(pack.getAirports());
                 Assert.Equal("LEMD", airport.Icao);

@@ -86,9 +86,9 @@ namespace VisorCartas.Charts
             // contents are not picked up.
             if (charts == null)
             {
-                // Assigned before loading, so if reading the folder throws, later calls return
-                // this empty or partial list instead of retrying.
-                charts = new List<Chart>();
+                // Built in a local list and cached only once loaded, so if reading the folder
+                // throws, a later call tries again.
+                List<Chart> charts = new List<Chart>();
 
                 // Se cargan las cartas del aeropuerto
                 if ((this.ChartsPath != null) && !(this.ChartsPath.Equals("")))
@@ -128,6 +128,7 @@ namespace VisorCartas.Charts
                     // does not matter.
                     charts.Sort(comparator);
                 }
+                this.charts = charts;
 
             }
             return charts;
@@ -147,7 +148,7 @@ namespace VisorCartas.Charts
             foreach (DirectoryInfo d in directory.EnumerateDirectories())
             {
                 Chart chart = new Chart(d.Name);
-                chart.FullPath = d.Name;
+                chart.FullPath = directory.FullName;
                 chart.Airport = this;
                 chart.Pack = this.Pack;
                 charts.Add(chart);

@@ -85,9 +85,11 @@ namespace VisorCartas.Charts
 
                 if (Char.IsDigit(space1[0]) && Char.IsDigit(space2[0]))
                 {
-                    int thisNumericChunk = int.Parse(str1);
-                    int thatNumericChunk = int.Parse(str2);
-                    result = thisNumericChunk.CompareTo(thatNumericChunk);
+                    // Compared as digit strings without leading zeros, shorter first, so no run of
+                    // digits is too long for a number type.
+                    string thisNumericChunk = str1.TrimEnd('\0').TrimStart('0');
+                    string thatNumericChunk = str2.TrimEnd('\0').TrimStart('0');
+                    result = (thisNumericChunk.Length != thatNumericChunk.Length ? thisNumericChunk.Length.CompareTo(thatNumericChunk.Length) : String.CompareOrdinal(thisNumericChunk, thatNumericChunk));
                 }
                 else
                 {

@@ -195,7 +195,7 @@ namespace VisorCartas.Charts
         public bool isValid()
         {
             bool isValid = false;
-            DirectoryInfo packDir = new DirectoryInfo(Path);
+            DirectoryInfo packDir = new DirectoryInfo(FullPath);
             if (packDir.Exists)
             {
                 isValid = true;
@@ -317,7 +317,7 @@ namespace VisorCartas.Charts
             foreach (System.IO.DirectoryInfo subDir in directory.EnumerateDirectories())
             {
                 Chart chart = new Chart(subDir.Name);
-                chart.FullPath = subDir.Name;
+                chart.FullPath = directory.FullName;
                 chart.Pack = this;
                 charts.Add(chart);
                 chart.addCharts(getCharts(subDir));
@@ -336,11 +336,11 @@ namespace VisorCartas.Charts
         public string toXml(ChartsPack pack)
         {
             string xml = "<pack "
-                + "name='" + pack.Name + "' "
+                + "name='" + Util.encode(pack.Name) + "' "
                 + "type='" + pack.Type + "' "
-                + "path='" + pack.Path + "' "
+                + "path='" + Util.encode(pack.Path) + "' "
                 + "visible='" + pack.Visible + "' "
-                + "format='" + pack.Format + "'/>";
+                + "format='" + Util.encode(pack.Format) + "'/>";
             return xml;
         }
 

@@ -6,7 +6,8 @@ namespace VisorCartas.Charts
     {
         public static String encode(String url)
         {
-            return url.Replace("&", "&amp;");
+            // Escapa &, <, >, comillas y apóstrofos, para que el valor quepa en un atributo XML.
+            return System.Security.SecurityElement.Escape(url);
         }
     }
 }

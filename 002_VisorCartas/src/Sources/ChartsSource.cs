@@ -247,30 +247,30 @@ namespace VisorCartas.Sources
 
         protected virtual void saveConfig(StreamWriter sw)
         {
-            // Values are joined without escaping, so an apostrophe, less-than sign or ampersand in
-            // a name, description or URL produces XML that loadConfig cannot parse.
-            sw.Write("<source name='" + this.Name + "'");
+            // Values are escaped, so an apostrophe, less-than sign or ampersand in a name,
+            // description or URL reads back through loadConfig.
+            sw.Write("<source name='" + Util.encode(this.Name) + "'");
             if (this.Description != null)
             {
-                sw.Write(" description='" + this.Description + "'");
+                sw.Write(" description='" + Util.encode(this.Description) + "'");
             }
             // Boolean.ToString writes True or False, which Boolean.Parse in loadConfig reads back.
             sw.Write(" active='" + this.Active + "'");
             if (this.ImageName != null)
             {
-                sw.Write(" image='" + this.ImageName + "'");
+                sw.Write(" image='" + Util.encode(this.ImageName) + "'");
             }
             sw.WriteLine(">");
             // The update element is written only when there is a non-empty URL and a local file,
             // so a source with just one of them loses it on the next save.
             if (UpdateUrl != null && !UpdateUrl.Equals("") && LocalUpdateFile != null)
             {
-                sw.Write("<update localFile='" + LocalUpdateFile + "'");
-                sw.WriteLine(" url='" + UpdateUrl + "'/>");
+                sw.Write("<update localFile='" + Util.encode(LocalUpdateFile) + "'");
+                sw.WriteLine(" url='" + Util.encode(UpdateUrl) + "'/>");
             }
             if (Index != null)
             {
-                sw.WriteLine("<index name='" + Index.Name + "' type='" + Index.Type + "'/>");
+                sw.WriteLine("<index name='" + Util.encode(Index.Name) + "' type='" + Index.Type + "'/>");
             }
             sw.WriteLine("</source>");
         }

@@ -92,7 +92,9 @@ namespace VisorCartas.Sources
                 catch (Exception e)
                 {
                     log.Warn("Error cargando fuente:" + e.ToString(), e);
-                    throw e;
+                    // Una biblioteca que no se puede cargar se salta; un fallo de la propia fuente
+                    // al leer su configuración o su índice sigue llegando al llamador.
+                    if (source != null) throw e;
                 }
 
             }

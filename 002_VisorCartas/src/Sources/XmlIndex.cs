@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Text;
@@ -31,12 +32,10 @@ namespace VisorCartas.Sources
 
 		public override void writeToFile(StreamWriter sw)
 		{
-			// The source name and date are written without encoding, so a quote in them breaks the
-			// attribute.
-			sw.Write("<index source='" + Source.Name + "' date='");
-			// Written day first; loadFile parses it with the current culture, and a failed parse
+			sw.Write("<index source='" + Util.encode(Source.Name) + "' date='");
+			// Written day first with the invariant culture, as loadFile parses it; a failed parse
 			// leaves CreationDate unchanged.
-			sw.Write(CreationDate.ToString("dd/MM/yyyy HH:mm:ss"));
+			sw.Write(CreationDate.ToString("dd/MM/yyyy HH:mm:ss", CultureInfo.InvariantCulture));
 			sw.WriteLine("'>");
 			if (Source.Index.ChartPacks != null)
 			{
@@ -107,7 +106,7 @@ namespace VisorCartas.Sources
 				string date = indexNode.Attributes["date"].Value;
 				try
 				{
-					Source.Index.CreationDate = DateTime.Parse(date);
+					Source.Index.CreationDate = DateTime.ParseExact(date, "dd/MM/yyyy HH:mm:ss", CultureInfo.InvariantCulture);
 				}
 				catch (Exception)
 				{
