@@ -20,15 +20,15 @@ namespace Updates
                 case HashType.MD5:
                     // FileMode.Open throws if the file does not exist; the stream is disposed when
                     // the hash returns.
-                    using (FileStream stream = new FileStream(filePath, FileMode.Open))
+                    using (FileStream stream = new FileStream(filePath, FileMode.Open, FileAccess.Read))
                         return MakeHashString(MD5.Create().ComputeHash(stream));
                     
                 case HashType.SHA1:
-                    using (FileStream stream = new FileStream(filePath, FileMode.Open))
+                    using (FileStream stream = new FileStream(filePath, FileMode.Open, FileAccess.Read))
                         return MakeHashString(SHA1.Create().ComputeHash(stream));
 
                 case HashType.SHA512:
-                    using (FileStream stream = new FileStream(filePath, FileMode.Open))
+                    using (FileStream stream = new FileStream(filePath, FileMode.Open, FileAccess.Read))
                         return MakeHashString(SHA512.Create().ComputeHash(stream));
                 default:
                     return "";

@@ -37,7 +37,10 @@ namespace VisorCartas.Tests
                 publish(layout, "1.0.0", "uno", md5("uno"));
                 Assert.Equal(UpdateManager.UpdateResult.UPDATED, manager.DoUpdate());
                 Assert.Equal("uno", File.ReadAllText(installed));
-                Assert.Equal(UpdateManager.UpdateResult.NONE, manager.DoUpdate());
+                using (new FileStream(installed, FileMode.Open, FileAccess.Read, FileShare.Read))
+                {
+                    Assert.Equal(UpdateManager.UpdateResult.NONE, manager.DoUpdate());
+                }
 
                 publish(layout, "1.1.0", "dos", md5("dos"));
                 Assert.Equal(UpdateManager.UpdateResult.UPDATED, manager.DoUpdate());
