@@ -59,8 +59,11 @@ namespace VisorCartas
 						try
 						{
 							// A failed load is only logged, so the rest of the panel still fills
-							// and the picture keeps its previous image.
+							// and the picture keeps its previous image; a replaced one is disposed.
+							System.Drawing.Image previous = picture.BackgroundImage;
 							picture.BackgroundImage = System.Drawing.Image.FromFile(Path.Combine(source.SourcePath, source.ImageName));
+							if (previous != null)
+								previous.Dispose();
 						}
 						catch (Exception e)
 						{
@@ -214,7 +217,7 @@ namespace VisorCartas
 
 			//* la ruta absoluta se sustituye por ./sourceDir/otraDir
 			//* solo en el caso de que este dentro del sourceDir
-			if (path.StartsWith(Source.SourcePath))
+			if (path.StartsWith(Source.SourcePath + Path.DirectorySeparatorChar))
 			{
 				res = "." + path.Substring(this.source.SourcePath.Length);
 

@@ -36,8 +36,11 @@ namespace VisorCartas {
 					while (tabControl.TabPages.Count < _numberOfPages)
 						addTabPage();
 				} else if (tabControl.TabPages.Count > _numberOfPages) {
-					while (tabControl.TabPages.Count > _numberOfPages)
-						tabControl.TabPages.Remove(tabControl.TabPages[tabControl.TabPages.Count - 1]);
+					while (tabControl.TabPages.Count > _numberOfPages) {
+						TabPage page = tabControl.TabPages[tabControl.TabPages.Count - 1];
+						tabControl.TabPages.Remove(page);
+						page.Dispose();
+					}
 				}
 			}
 		} //NumberOfPages

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using VisorCartas.Charts;
 using VisorCartas.Sources;
@@ -25,6 +27,34 @@ namespace VisorCartas.Tests
             List<Chart> list = new ChartDownloader().generateDownloadList(new List<Chart> { folder, adc });
 
             Assert.Equal(new[] { "ADC", "SID" }, list.Select(c => c.Name));
+        }
+
+        [Fact]
+        public void DownloadWarnsOnlyInTheBatchWithAFailedChart()
+        {
+            using (TestLayout layout = new TestLayout())
+            {
+                layout.File("pdf", "web", "adc.pdf");
+                ChartsPack pack = new ChartsPack("AD", layout.Dir("AD"), ChartsPack.PackType.Routes);
+                Chart adc = new Chart("ADC") { File = "ADC.pdf", Url = new Uri(Path.Combine(layout.Root, "web", "adc.pdf")).AbsoluteUri, Pack = pack };
+                Chart missing = new Chart("PDC") { File = "PDC.pdf", Url = new Uri(Path.Combine(layout.Root, "web", "pdc.pdf")).AbsoluteUri, Pack = pack };
+                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+                ChartDownloader downloader = new ChartDownloader();
+                string last = null;
+                // La ventana de progreso se cierra sola al acabar cada lote, tras anotar su último aviso.
+                downloader.Completed += delegate
+                {
+                    Form form = Application.OpenForms.OfType<Updates.FormProgress>().Single();
+                    last = (string)form.Controls.OfType<ListBox>().Single().Items.Cast<object>().Last();
+                    form.BeginInvoke((MethodInvoker)form.Close);
+                };
+
+                downloader.downloadChartList(new List<Chart> { adc, missing });
+                Assert.StartsWith("ATENCION!!", last);
+                downloader.downloadChartList(new List<Chart> { adc });
+                Assert.Equal("Descarga finalizada.", last);
+                Assert.True(File.Exists(Path.Combine(layout.Root, "AD", "ADC.pdf")));
+            }
         }
 
         [Fact]

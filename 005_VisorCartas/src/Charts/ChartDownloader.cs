@@ -42,6 +42,7 @@ namespace VisorCartas.Charts {
 			formDownload.ResetProgress();
 			formDownload.clearEvents();
 			formDownload.Status = Updates.FormProgress.StatusType.WAITING;
+			chartDownloadErrorOcurred = false;
 			// The file list is cleared first so charts from an earlier batch are not downloaded
 			// again. Charts with a null or empty Url are skipped.
 			Files.Clear();
