@@ -80,6 +80,7 @@ namespace VisorCartas.Sources.Aena
                         else
                         {
                             category = line.Substring(2, line.Length - 2);
+                            zone = "";
                             currentCategoryChart = new Chart(category);
                             currentCategoryChart.Pack = pack;
                             currentCategoryChart.Path = category;
