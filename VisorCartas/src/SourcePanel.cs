@@ -70,7 +70,6 @@ namespace VisorCartas
 							log.Warn("No se ha podido cargar la imagen '" + source.ImageName +"'", e);
 						}
 					}
-				var test = source.Index.CreationDate;
 				// Day first, 24-hour clock, with seconds.
 				labelDate.Text = source.Index.CreationDate.ToString("dd/MM/yyyy HH:mm:ss");
 				cbActive.Checked = source.Active;
@@ -308,12 +307,12 @@ namespace VisorCartas
 		private System.ComponentModel.IContainer components = null;
 		private System.Windows.Forms.TableLayoutPanel tableConfig;
 		public BrightIdeasSoftware.ObjectListView packsListView;
-		private BrightIdeasSoftware.OLVColumn olvColumn11;
+		private BrightIdeasSoftware.OLVColumn columnPackName;
 		private BrightIdeasSoftware.OLVColumn columnPacksType;
 		private BrightIdeasSoftware.OLVColumn columnPackVisible;
-		private BrightIdeasSoftware.OLVColumn olvColumn12;
-		private BrightIdeasSoftware.OLVColumn olvColumn1;
-		private System.Windows.Forms.Panel panel5;
+		private BrightIdeasSoftware.OLVColumn columnPackFormat;
+		private BrightIdeasSoftware.OLVColumn columnPackPath;
+		private System.Windows.Forms.Panel panelSource;
 		private System.Windows.Forms.Button bEditChartsPack;
 		private System.Windows.Forms.Button bDeleteChartsPack;
 		private System.Windows.Forms.Button bNewChartsPack;
@@ -337,12 +336,12 @@ namespace VisorCartas
 		{
 			this.tableConfig = new System.Windows.Forms.TableLayoutPanel();
 			this.packsListView = new BrightIdeasSoftware.ObjectListView();
-			this.olvColumn11 = new BrightIdeasSoftware.OLVColumn();
+			this.columnPackName = new BrightIdeasSoftware.OLVColumn();
 			this.columnPacksType = new BrightIdeasSoftware.OLVColumn();
 			this.columnPackVisible = new BrightIdeasSoftware.OLVColumn();
-			this.olvColumn12 = new BrightIdeasSoftware.OLVColumn();
-			this.olvColumn1 = new BrightIdeasSoftware.OLVColumn();
-			this.panel5 = new System.Windows.Forms.Panel();
+			this.columnPackFormat = new BrightIdeasSoftware.OLVColumn();
+			this.columnPackPath = new BrightIdeasSoftware.OLVColumn();
+			this.panelSource = new System.Windows.Forms.Panel();
 			this.cbActive = new System.Windows.Forms.CheckBox();
 			this.labelDate = new System.Windows.Forms.Label();
 			this.bEditChartsPack = new System.Windows.Forms.Button();
@@ -354,7 +353,7 @@ namespace VisorCartas
 			this.picture = new System.Windows.Forms.PictureBox();
 			this.tableConfig.SuspendLayout();
 			((System.ComponentModel.ISupportInitialize)(this.packsListView)).BeginInit();
-			this.panel5.SuspendLayout();
+			this.panelSource.SuspendLayout();
 			((System.ComponentModel.ISupportInitialize)(this.picture)).BeginInit();
 			this.SuspendLayout();
 			// 
@@ -364,7 +363,7 @@ namespace VisorCartas
 			this.tableConfig.ColumnCount = 1;
 			this.tableConfig.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
 			this.tableConfig.Controls.Add(this.packsListView, 0, 1);
-			this.tableConfig.Controls.Add(this.panel5, 0, 0);
+			this.tableConfig.Controls.Add(this.panelSource, 0, 0);
 			this.tableConfig.Dock = System.Windows.Forms.DockStyle.Fill;
 			this.tableConfig.Location = new System.Drawing.Point(0, 0);
 			this.tableConfig.Name = "tableConfig";
@@ -377,19 +376,19 @@ namespace VisorCartas
 			// 
 			// packsListView
 			// 
-			this.packsListView.AllColumns.Add(this.olvColumn11);
+			this.packsListView.AllColumns.Add(this.columnPackName);
 			this.packsListView.AllColumns.Add(this.columnPacksType);
 			this.packsListView.AllColumns.Add(this.columnPackVisible);
-			this.packsListView.AllColumns.Add(this.olvColumn12);
-			this.packsListView.AllColumns.Add(this.olvColumn1);
+			this.packsListView.AllColumns.Add(this.columnPackFormat);
+			this.packsListView.AllColumns.Add(this.columnPackPath);
 			this.packsListView.CellEditActivation = BrightIdeasSoftware.ObjectListView.CellEditActivateMode.SingleClick;
 			this.packsListView.CheckedAspectName = "";
 			this.packsListView.Columns.AddRange(new System.Windows.Forms.ColumnHeader[] {
-				this.olvColumn11,
+				this.columnPackName,
 				this.columnPacksType,
 				this.columnPackVisible,
-				this.olvColumn12,
-				this.olvColumn1});
+				this.columnPackFormat,
+				this.columnPackPath});
 			this.packsListView.Dock = System.Windows.Forms.DockStyle.Fill;
 			this.packsListView.FullRowSelect = true;
 			this.packsListView.GridLines = true;
@@ -411,12 +410,12 @@ namespace VisorCartas
 			this.packsListView.DoubleClick += new System.EventHandler(this.packsListView_DoubleClick);
 			this.packsListView.KeyDown += new System.Windows.Forms.KeyEventHandler(this.packsListView_KeyDown);
 			// 
-			// olvColumn11
+			// columnPackName
 			// 
-			this.olvColumn11.AspectName = "Name";
-			this.olvColumn11.IsEditable = false;
-			this.olvColumn11.Text = "Nombre";
-			this.olvColumn11.Width = 200;
+			this.columnPackName.AspectName = "Name";
+			this.columnPackName.IsEditable = false;
+			this.columnPackName.Text = "Nombre";
+			this.columnPackName.Width = 200;
 			// 
 			// columnPacksType
 			// 
@@ -434,40 +433,40 @@ namespace VisorCartas
 			this.columnPackVisible.Text = "Visible";
 			this.columnPackVisible.TextAlign = System.Windows.Forms.HorizontalAlignment.Center;
 			// 
-			// olvColumn12
+			// columnPackFormat
 			// 
-			this.olvColumn12.AspectName = "Format";
-			this.olvColumn12.IsEditable = false;
-			this.olvColumn12.Text = "Formato";
-			this.olvColumn12.Width = 122;
+			this.columnPackFormat.AspectName = "Format";
+			this.columnPackFormat.IsEditable = false;
+			this.columnPackFormat.Text = "Formato";
+			this.columnPackFormat.Width = 122;
 			// 
-			// olvColumn1
+			// columnPackPath
 			// 
-			this.olvColumn1.AspectName = "Path";
-			this.olvColumn1.FillsFreeSpace = true;
-			this.olvColumn1.IsEditable = false;
-			this.olvColumn1.Text = "Carpeta";
+			this.columnPackPath.AspectName = "Path";
+			this.columnPackPath.FillsFreeSpace = true;
+			this.columnPackPath.IsEditable = false;
+			this.columnPackPath.Text = "Carpeta";
 			// 
-			// panel5
+			// panelSource
 			// 
-			this.panel5.AutoSizeMode = System.Windows.Forms.AutoSizeMode.GrowAndShrink;
-			this.panel5.BackColor = System.Drawing.SystemColors.ControlDark;
-			this.panel5.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
-			this.panel5.Controls.Add(this.cbActive);
-			this.panel5.Controls.Add(this.labelDate);
-			this.panel5.Controls.Add(this.bEditChartsPack);
-			this.panel5.Controls.Add(this.bUpdate);
-			this.panel5.Controls.Add(this.bDeleteChartsPack);
-			this.panel5.Controls.Add(this.bNewChartsPack);
-			this.panel5.Controls.Add(this.labelSourceDesc);
-			this.panel5.Controls.Add(this.labelSourceName);
-			this.panel5.Controls.Add(this.picture);
-			this.panel5.Dock = System.Windows.Forms.DockStyle.Fill;
-			this.panel5.Location = new System.Drawing.Point(0, 0);
-			this.panel5.Margin = new System.Windows.Forms.Padding(0);
-			this.panel5.Name = "panel5";
-			this.panel5.Size = new System.Drawing.Size(700, 76);
-			this.panel5.TabIndex = 2;
+			this.panelSource.AutoSizeMode = System.Windows.Forms.AutoSizeMode.GrowAndShrink;
+			this.panelSource.BackColor = System.Drawing.SystemColors.ControlDark;
+			this.panelSource.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
+			this.panelSource.Controls.Add(this.cbActive);
+			this.panelSource.Controls.Add(this.labelDate);
+			this.panelSource.Controls.Add(this.bEditChartsPack);
+			this.panelSource.Controls.Add(this.bUpdate);
+			this.panelSource.Controls.Add(this.bDeleteChartsPack);
+			this.panelSource.Controls.Add(this.bNewChartsPack);
+			this.panelSource.Controls.Add(this.labelSourceDesc);
+			this.panelSource.Controls.Add(this.labelSourceName);
+			this.panelSource.Controls.Add(this.picture);
+			this.panelSource.Dock = System.Windows.Forms.DockStyle.Fill;
+			this.panelSource.Location = new System.Drawing.Point(0, 0);
+			this.panelSource.Margin = new System.Windows.Forms.Padding(0);
+			this.panelSource.Name = "panelSource";
+			this.panelSource.Size = new System.Drawing.Size(700, 76);
+			this.panelSource.TabIndex = 2;
 			// 
 			// cbActive
 			// 
@@ -578,8 +577,8 @@ namespace VisorCartas
 			this.Size = new System.Drawing.Size(700, 180);
 			this.tableConfig.ResumeLayout(false);
 			((System.ComponentModel.ISupportInitialize)(this.packsListView)).EndInit();
-			this.panel5.ResumeLayout(false);
-			this.panel5.PerformLayout();
+			this.panelSource.ResumeLayout(false);
+			this.panelSource.PerformLayout();
 			((System.ComponentModel.ISupportInitialize)(this.picture)).EndInit();
 			this.ResumeLayout(false);
 		}
