@@ -104,11 +104,11 @@ namespace Updates
                 {
                     // A two-part match does not reset Patch, so calling setVersion again on an
                     // existing object keeps its old patch value.
-                    Match matchCompleteVersion = regVersionMinor.Match(version);
+                    Match matchMinorVersion = regVersionMinor.Match(version);
                     try
                     {
-                        Major = int.Parse(matchCompleteVersion.Groups["major"].Value);
-                        Minor = int.Parse(matchCompleteVersion.Groups["minor"].Value);
+                        Major = int.Parse(matchMinorVersion.Groups["major"].Value);
+                        Minor = int.Parse(matchMinorVersion.Groups["minor"].Value);
                     }
                     catch (Exception e)
                     {
@@ -173,8 +173,7 @@ namespace Updates
 
         public IVersion Clone()
         {
-            IVersion version = new NumericVersion(this.Major, this.Minor, this._patch);
-            return version;
+            return new NumericVersion(this.Major, this.Minor, this._patch);
         }
 
         public override string ToString()

@@ -365,8 +365,7 @@ namespace VisorCartas
         }
         public static string getDefaultBrowser()
         {
-            string browser = "iexplore.exe";
-            return browser;
+            return "iexplore.exe";
         }
         /// <summary>
         /// Writes every current value, whether or not ConfigurationChanged is set; the flag is not

@@ -118,9 +118,7 @@ namespace VisorCartas.Sources.Aena
             {
                 // Any parse error, including a header line shorter than its prefix, is rethrown
                 // with the line number and text. The original stack is lost.
-                string exceptionName = ex.Message;
-                string lineString = (line == null ? "" : line);
-                throw new Exception("Línea " + lineNumber + " :" + lineString + ". Excepción: " + exceptionName);
+                throw new Exception("Línea " + lineNumber + " :" + (line == null ? "" : line) + ". Excepción: " + ex.Message);
             }
             pack.Charts.AddRange(rootChart.getCharts() ?? new System.Collections.Generic.List<Chart>());
             ChartPacks.Add(pack);

@@ -102,15 +102,13 @@ namespace VisorCartas.Charts {
 		/// ".pdf". A message box is shown for each chart that exceeds them.
 		/// </summary>
 		private bool checkPathAndFileLength(Chart chart) {
-			bool result = true;
-			string fullName = "";
-			fullName = chart.FullPath + "\\" + chart.Name + ".pdf";
+			string fullName = chart.FullPath + "\\" + chart.Name + ".pdf";
 
 			if(chart.FullPath.Length > 248 || chart.Name.Length > 248 || fullName.Length > 260) {
 				System.Windows.Forms.MessageBox.Show("No se puede descargar: " + fullName + "\n" + "La ruta y el nombre del fichero no pueden exceder los 260 caracteres");
 				return false;
 			}
-			return result;
+			return true;
 		}
 
 		public System.Collections.Generic.List<Chart> generateDownloadList(System.Collections.IList list) {

@@ -15,15 +15,13 @@ namespace VisorCartas.Charts
             return Compare(x.Name, y.Name);
         }
 
-        public int Compare(string x, string y)
+        public int Compare(string s1, string s2)
         {
-            string s1 = x;
             if (s1 == null)
             {
                 return 0;
             }
 
-            string s2 = y;
             if (s2 == null)
             {
                 return 0;

@@ -188,8 +188,7 @@ namespace VisorCartas.Charts
 
         public string getStringType()
         {
-            int index = (int)Type;
-            return PackTypeStrings[index];
+            return PackTypeStrings[(int)Type];
         }
 
         public bool isValid()

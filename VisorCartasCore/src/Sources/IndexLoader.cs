@@ -62,8 +62,7 @@ namespace VisorCartas.Sources
             if (path == null || type == null)
                 return index;
 
-            string[] assemblies = new String[0];
-            assemblies = Directory.GetFiles(path, "*.dll", SearchOption.AllDirectories);
+            string[] assemblies = Directory.GetFiles(path, "*.dll", SearchOption.AllDirectories);
 
             foreach (var item in assemblies)
             {
@@ -75,9 +74,8 @@ namespace VisorCartas.Sources
                     if (objType != null && objType.IsClass && !objType.IsAbstract)
                     {
                         log.Debug("Cargando " + item + "->" + objType.FullName);
-                        ChartsIndex loadedIndex = (ChartsIndex)Activator.CreateInstance(objType);
-                        loadedIndex.Type = type;
-                        index = loadedIndex;
+                        index = (ChartsIndex)Activator.CreateInstance(objType);
+                        index.Type = type;
                         log.Debug("Carga completada");
                         break;
                     }

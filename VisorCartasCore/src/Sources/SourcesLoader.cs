@@ -37,8 +37,7 @@ namespace VisorCartas.Sources
             var sourcesList = new List<IChartsSource>();
 
             log.Info("Buscando fuentes en '" + SourcesPath + "'...");
-            string[] directories = new String[0];
-            directories = Directory.GetDirectories(SourcesPath);
+            string[] directories = Directory.GetDirectories(SourcesPath);
 
             foreach (var item in directories)
             {
